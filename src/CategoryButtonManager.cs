@@ -63,7 +63,7 @@ public class CategoryButtonManager : MonoBehaviour {
 	void setCategoryIssueData(){
 
 		MIssueAccess mIssueAccess = new MIssueAccess();
-		this._lstMIssue = mIssueAccess.selectDataByCategory (this.categoryNo);
+		this._lstMIssue = mIssueAccess.selectDataByCategory (this.categoryNo, -1);
 
 		this._issueCount = this._lstMIssue.Count;
 
