@@ -25,6 +25,8 @@ public class CategoryButtonManager : MonoBehaviour {
 	[SerializeField] Sprite sprtSilverStar;											///< 星画像：シルバー
 	[SerializeField] Sprite sprtGoldStar;											///< 星画像：ゴールド
 
+	GameObject objLock;																///< 危険予測のロック画像
+
 	/// <summary>
 	/// 星の獲得ランク列挙
 	/// </summary>
@@ -192,9 +194,10 @@ public class CategoryButtonManager : MonoBehaviour {
 	/// </summary>
 	void caseControlBigIssue() {
 
-		// Finds the lock object by name in the scene. If no object named ImgBigIssueLock exists,
-		// the SetActive calls below throw.
-		GameObject objLock = GameObject.Find ("ImgBigIssueLock");
+		// Finds the lock object by name in the scene on the first call, while it is still active
+		// (Find skips inactive objects), and keeps it for later redraws. If no object named
+		// ImgBigIssueLock exists, the SetActive calls below throw.
+		if (objLock == null) objLock = GameObject.Find ("ImgBigIssueLock");
 
 		MContentAccess mContentAccess = new MContentAccess ();
 		List<MContentEntity> lstMContent = mContentAccess.selectData (MContentAccess.SELECT_PATERN.M_CONTENT_SELECT_BY_KEY, MContentAccess.CONTENT_TYPE.CATEGORY_BIG_ISSUE);
