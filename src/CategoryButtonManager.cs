@@ -10,6 +10,7 @@ public class CategoryButtonManager : MonoBehaviour {
 	int _issueCount;																///< 問題数
 	int _correctCount;																///< 正解数
 	int _incorrectCount;															///< 不正解数
+	GameObject _objLock;															///< 応用授業のロック画像
 
 	[SerializeField] TextMeshProUGUI txtCateroryNm;									///< 分野テキスト
 	[SerializeField] TextMeshProUGUI txtCateroryNo;									///< 分野Noテキスト
@@ -192,9 +193,13 @@ public class CategoryButtonManager : MonoBehaviour {
 	/// </summary>
 	void caseControlBigIssue() {
 
-		// Finds the lock object by name in the scene. If no object named ImgBigIssueLock exists,
-		// the SetActive calls below throw.
-		GameObject objLock = GameObject.Find ("ImgBigIssueLock");
+		// Finds the lock object by name in the scene, once: Find skips inactive objects, so a
+		// redraw after the lock was hidden (reset all data) would get null. If no object named
+		// ImgBigIssueLock exists, the SetActive calls below throw.
+		if (this._objLock == null) {
+			this._objLock = GameObject.Find ("ImgBigIssueLock");
+		}
+		GameObject objLock = this._objLock;
 
 		MContentAccess mContentAccess = new MContentAccess ();
 		List<MContentEntity> lstMContent = mContentAccess.selectData (MContentAccess.SELECT_PATERN.M_CONTENT_SELECT_BY_KEY, MContentAccess.CONTENT_TYPE.CATEGORY_BIG_ISSUE);
