@@ -40,6 +40,7 @@ public static class Scenes
 
 		// カテゴリ一覧（スクロール内容）
 		GameObject scrlContent = obj("ScrlContent", pnlTitle.gameObject);
+		scrlContent.AddComponent<ScrollRectClamp>();
 		int[] categories = Enumerable.Range(1, 16).Concat(new[] { 99 }).ToArray();
 		Button[] btnCategoryIssue = new Button[categories.Length];
 		for (int i = 0; i < categories.Length; i++)
@@ -383,6 +384,19 @@ public static class Scenes
 	#endregion
 
 	#region 部品
+	/// <summary>
+	/// The category list's ScrollRect, as far as the scripts meet it: it keeps the content between
+	/// the list's top (0) and its end (1684, where TitleSceneManager.scrollToBottom puts it).
+	/// </summary>
+	class ScrollRectClamp : MonoBehaviour
+	{
+		void Update()
+		{
+			Vector3 pos = transform.localPosition;
+			transform.localPosition = new Vector2(pos.x, Math.Max(0f, Math.Min(1684f, pos.y)));
+		}
+	}
+
 	static GameObject popUpButtonA(GameObject frame)
 	{
 		GameObject a = obj("ObjPopUpButtonA", frame, 0f, -200f);
