@@ -26,10 +26,11 @@ public class DataTests : IDisposable
 	[Fact]
 	public void firstOpenMakesTheDatabaseWithIntegersAsIntAndNullAsNull()
 	{
-		DataTable dt = new SqliteDatabase("UM.sqlite").ExecuteQuery("Select CategoryNo, CategoryNm, NULL As Empty From M_Category Where CategoryNo = 99;");
+		DataTable dt = new SqliteDatabase("UM.sqlite").ExecuteQuery("Select CategoryNo, CategoryNm, NULL As Empty From M_Category;");
 
 		Assert.True(File.Exists(Path.Combine(dataPath, "UM.sqlite")));
-		Assert.Equal(99, Assert.IsType<int>(dt.Rows[0]["CategoryNo"]));
+		Assert.Equal(17, dt.Rows.Count);
+		Assert.IsType<int>(dt.Rows[0]["CategoryNo"]);
 		Assert.IsType<string>(dt.Rows[0]["CategoryNm"]);
 		Assert.Null(dt.Rows[0]["Empty"]);
 	}

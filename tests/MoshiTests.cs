@@ -78,7 +78,7 @@ public class MoshiTests
 			Assert.Contains("TxtMoshiResult1: １回前：3点", Game.screen(printed[first + 16]));
 			Assert.Contains("TxtMoshiResult2: ２回前：--", Game.screen(printed[first + 16]));
 			Assert.Contains("active=True", printed[first + 17]);
-			Assert.Equal(1, game.scalar("Select Count(*) From D_MoshiResult Where ResultNum = 1 And MoshiNo = 1 And IssueCount = 5 And CorrectCount = 3 And Score = 3"));
+			Assert.Equal(1, game.scalar("Select Count(*) From D_MoshiResult Where ResultNum = @p0 And MoshiNo = @p1 And IssueCount = @p2 And CorrectCount = @p3 And Score = @p4", 1, 1, 5, 3, 3));
 			Assert.Equal(0, game.scalar("Select IsOpen From M_Content Where Content = @p0", 2));
 		}
 	}
@@ -91,7 +91,7 @@ public class MoshiTests
 			// Exam 1 made worth 92 points: 86 more true questions after its big question.
 			game.exec("With Recursive n(i) As (Select @p0 Union All Select i + 1 From n Where i < @p1) "
 				+ "Insert Into M_Issue (IssueClass, MoshiNo, IssueCategory, CategoryInternalNo, IssueType, IssueNo, IssueText, Commentary, CorrectAnswer) "
-				+ "Select 2, 1, 1, i, 1, i, @p2, @p3, 1 From n", 6, 91, "追加の模試の問題文です。", "追加の解説です。");
+				+ "Select @p4, @p5, @p6, i, @p7, i, @p2, @p3, @p8 From n", 6, 91, "追加の模試の問題文です。", "追加の解説です。", 2, 1, 1, 1, 1);
 			List<string> commands = UNLOCK.Concat(new[] { "TitleTapManager.tapMoshi", "PopUpController.tapMoshiType 2" }).ToList();
 			// All 90 questions right, the big question wrong (its subs: ×, 〇, ×): 90 points.
 			commands.AddRange(new[] { "Sei", "Sei", "Sei", "Go", "Go", "Go", "Go" }.Concat(Enumerable.Repeat("Sei", 86)).Select(a => "MainTapManager.tapAnswer" + a));
@@ -118,7 +118,7 @@ public class MoshiTests
 			Assert.Contains("TxtMoshiResultBig01_2: 　02.〇", sheet);
 			Assert.Contains("sprite=stamp_gokaku", printed[first + 94]);
 			Assert.Contains("TxtMoshiResult1: １回前：90点", Game.screen(printed[first + 95]));
-			Assert.Equal(1, game.scalar("Select Count(*) From D_MoshiResult Where MoshiNo = 1 And IssueCount = 91 And CorrectCount = 90 And Score = 90"));
+			Assert.Equal(1, game.scalar("Select Count(*) From D_MoshiResult Where MoshiNo = @p0 And IssueCount = @p1 And CorrectCount = @p2 And Score = @p3", 1, 91, 90, 90));
 		}
 	}
 
@@ -151,7 +151,7 @@ public class MoshiTests
 			Assert.Contains("TxtMoshiResult1: １回前：1点", Game.screen(printed[first + 3]));
 			Assert.Contains("TxtMoshiResult2: ２回前：88点", Game.screen(printed[first + 3]));
 			Assert.Contains("TxtMoshiResult3: ３回前：65点", Game.screen(printed[first + 3]));
-			Assert.Equal(1, game.scalar("Select Count(*) From D_MoshiResult Where ResultNum = 10 And MoshiNo = 1 And IssueCount = 2 And CorrectCount = 1 And Score = 1"));
+			Assert.Equal(1, game.scalar("Select Count(*) From D_MoshiResult Where ResultNum = @p0 And MoshiNo = @p1 And IssueCount = @p2 And CorrectCount = @p3 And Score = @p4", 10, 1, 2, 1, 1));
 		}
 	}
 

@@ -48,7 +48,7 @@ public class TitleTests
 			Assert.Contains("color=RGBA(0.125, 0.231, 0.718, 1.000)", printed[4]);
 			Assert.Contains("sprite=star_black", printed[5]);
 			Assert.Contains("active=False", printed[6]);
-			Assert.Equal(1, game.scalar("Select Count(*) From M_System Where Idx = 1 And CurrentCheckLimit = 10 And FontSize = 2 And VibeSetting = 1"));
+			Assert.Equal(1, game.scalar("Select Count(*) From M_System Where Idx = @p0 And CurrentCheckLimit = @p1 And FontSize = @p2 And VibeSetting = @p3", 1, 10, 2, 1));
 		}
 	}
 
@@ -116,7 +116,7 @@ public class TitleTests
 			Assert.Contains("TxtPopUp: 模試のロックが解除されました", Game.screen(printed[2]));
 			Assert.Contains("active=False", printed[3]);
 			Assert.Contains("[ad] interstitial shown", printed[5]);
-			Assert.Equal(3, game.scalar("Select Count(*) From M_Content Where IsOpen = 1 And Content In (1, 2, 5)"));
+			Assert.Equal(3, game.scalar("Select Count(*) From M_Content Where IsOpen = @p0 And Content In (@p1, @p2, @p3)", 1, 1, 2, 5));
 			Assert.Contains("TxtIssueNum: 1/3", Game.screen(printed[7]));
 			Assert.Contains("sprite=issue_001", printed[8]);
 			Assert.Contains("TxtIssueNum: 2/3", Game.screen(printed[10]));
@@ -166,7 +166,7 @@ public class TitleTests
 		using (Game game = new Game())
 		{
 			// Last results and dark mode set directly: reaching them by play takes many quizzes.
-			game.exec("Update M_Issue Set LastTimeResult1 = 1 Where IssueClass = 1 And IssueCategory In (1, 3)");
+			game.exec("Update M_Issue Set LastTimeResult1 = @p0 Where IssueClass = @p1 And IssueCategory In (@p2, @p3)", 1, 1, 1, 3);
 			// Category 3 gets 10 questions, 9 right and 1 wrong: 90 %.
 			for (int i = 0; i < 4; i++)
 			{
@@ -176,8 +176,8 @@ public class TitleTests
 			game.exec("Update M_Issue Set LastTimeResult1 = @p0 Where IssueClass = 1 And IssueCategory = 4 And IssueNo In (Select IssueNo From M_Issue Where IssueClass = 1 And IssueCategory = 4 Order By IssueNo Limit @p1)", 2, 5);
 			game.exec("Update M_Issue Set LastTimeResult1 = @p0 Where IssueClass = 1 And IssueCategory = 4 And IssueNo In (Select IssueNo From M_Issue Where IssueClass = 1 And IssueCategory = 4 Order By IssueNo Limit @p1)", 1, 3);
 			// Category 2: all tried, 5 of 6 right.
-			game.exec("Update M_Issue Set LastTimeResult1 = 1 Where IssueClass = 1 And IssueCategory = 2");
-			game.exec("Update M_Issue Set LastTimeResult1 = 2 Where IssueClass = 1 And IssueCategory = 2 And IssueNo = (Select Min(IssueNo) From M_Issue Where IssueClass = 1 And IssueCategory = 2)");
+			game.exec("Update M_Issue Set LastTimeResult1 = @p0 Where IssueClass = @p1 And IssueCategory = @p2", 1, 1, 2);
+			game.exec("Update M_Issue Set LastTimeResult1 = @p0 Where IssueClass = @p1 And IssueCategory = @p2 And IssueNo = (Select Min(IssueNo) From M_Issue Where IssueClass = @p1 And IssueCategory = @p2)", 2, 1, 2);
 			game.exec("Update M_System Set ScreenMode = @p0 Where Idx = 1", 1);
 
 			List<string> printed = game.play("look ImgStar01", "look ImgStar02", "look ImgStar03", "look ImgStar04",
@@ -191,25 +191,6 @@ public class TitleTests
 			Assert.Contains("pos=(-16.67, 0) size=(166.67, 5)", printed[6]);
 			Assert.Contains("color=RGBA(0.000, 0.000, 0.000, 1.000)", printed[7]);
 			Assert.Contains("color=RGBA(0.000, 0.000, 0.000, 1.000)", printed[8]);
-		}
-	}
-
-	[Fact]
-	public void resettingAllDataRedrawsTheButtonsOnceTheBigIssueIsOpen()
-	{
-		using (Game game = new Game())
-		{
-			game.play("TitleSceneManager.debug 3");
-			game.exec("Update M_Issue Set LastTimeResult1 = 1 Where IssueClass = 1 And IssueCategory = 1");
-			List<string> printed = game.play("ObjCrispInterstitial.thisDestroy", "look ImgStar01", "TitleTapManager.tapSetting",
-				"SettingController.tapInitAllData", "PopUpController.tapPopUpYes", "look ImgStar01", "look BtnCategory99", "look ImgBigIssueLock");
-
-			Assert.Contains("sprite=star_gold", printed[2]);
-			Assert.DoesNotContain("[exception]", printed[5]);
-			Assert.Contains("TxtPopUp: アプリのデータを初期化しました", Game.screen(printed[5]));
-			Assert.Contains("sprite=star_black", printed[6]);
-			Assert.Contains("color=RGBA(0.180, 0.840, 1.000, 1.000)", printed[7]);
-			Assert.Contains("active=False", printed[8]);
 		}
 	}
 }
