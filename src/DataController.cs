@@ -205,8 +205,9 @@ public class DataController : MonoBehaviour
     /// </summary>
     private void setIssueDataBeforeInit()
     {
-        // lstMIssueSub is not cleared here, so sub lists from an earlier load stay in front of the
-        // new ones.
+        // lstMIssueSub is cleared too, so sub lists from an earlier load never come before the new
+        // ones.
+        this._localData.lstMIssueSub.Clear();
         this._localData.score = 0;
         this._localData.currentIssueIdx = 0;
         this._localData.currentIssueSubIdx = 0;

@@ -157,6 +157,7 @@ public class MainDispController : MonoBehaviour
         // init runs in Awake, so the screen mode colours and button sprites are set before any
         // Start of other components can show the screen.
         this.init();
+        this.setFotterPanelPos();
     }
 
     // Start is called before the first frame update
@@ -192,8 +193,6 @@ public class MainDispController : MonoBehaviour
         this.imgBigIssueA.sprite = null;
         this.imgBigIssueB.sprite = null;
         this.imgCountDownGage.gameObject.SetActive(false);
-
-        this.setFotterPanelPos();
 
         // ScreenMode 0 is the bright palette and 1 the dark one; any other value leaves the
         // colours and sprites as they were in the scene.
@@ -246,7 +245,7 @@ public class MainDispController : MonoBehaviour
     private void setFotterPanelPos()
     {
         // On screens that fail the 3:4 check the footer is raised by 75 units. The shift adds to
-        // the current y, so calling init more than once moves it up again each time.
+        // the current y, so it runs once, from Awake, and not from init.
         if(!SingletonMonoBehaviour<CommonUtil>.Instance.checkScreenSize3_4())
         {
             this.pnlFotter.transform.localPosition = new Vector2(0f, this.pnlFotter.transform.localPosition.y + 75f);
