@@ -108,7 +108,7 @@ public class MainSceneManager : MonoBehaviour
         }
 
         SingletonMonoBehaviour<GlobalData>.Instance.nextScene = GlobalData.SCENE.TITLE;
-        SceneManager.LoadScene("TitleScene");
+        SceneManager.LoadScene("MiddleScene");
     }
 
     /**
