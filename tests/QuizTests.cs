@@ -90,7 +90,7 @@ public class QuizTests
 			Assert.Equal("1/1", shown(printed[1], "TxtIssueNum"));
 			Assert.Equal("結果に進む", shown(printed[2], "TxtBtnNextText"));
 			Assert.Equal("1問中 1問正解", shown(printed[3], "TxtCorrectCount"));
-			Assert.Equal(1, game.scalar("Select Count(*) From M_Issue Where IssueClass = @p0 And IssueNo = @p1 And LastTimeResult1 = 1 And LastTimeResult2 = 2 And LastTimeResult3 = 0", 1, 1));
+			Assert.Equal(1, game.scalar("Select Count(*) From M_Issue Where IssueClass = @p0 And IssueNo = @p1 And LastTimeResult1 = @p2 And LastTimeResult2 = @p3 And LastTimeResult3 = @p4", 1, 1, 1, 2, 0));
 		}
 	}
 
@@ -144,11 +144,11 @@ public class QuizTests
 			Assert.Contains("size=(40, 10)", printed[10]);
 			Assert.Contains("sprite=check_off", printed[12]);
 			Assert.Contains("size=(20, 10)", printed[13]);
-			Assert.Equal(1, game.scalar("Select Count(*) From M_Issue Where IsCheck = 1"));
+			Assert.Equal(1, game.scalar("Select Count(*) From M_Issue Where IsCheck = @p0", 1));
 			Assert.Equal(1, game.scalar("Select IsCheck From M_Issue Where IssueClass = @p0 And IssueNo = @p1", 1, 1));
 
 			// Nine more bookmarks by SQL (ten in all, the limit): by play it would take nine more questions.
-			game.exec("Update M_Issue Set IsCheck = 1 Where IssueClass = @p0 And IssueNo Between @p1 And @p2", 1, 7, 15);
+			game.exec("Update M_Issue Set IsCheck = @p3 Where IssueClass = @p0 And IssueNo Between @p1 And @p2", 1, 7, 15, 1);
 			printed = game.play("TitleTapManager.tapCheckedIssue", "MainTapManager.changeCheck", "MainPopUpController.tapPopUpYes", "MainPopUpController.tapPopUpOK", "MainTapManager.changeCheck");
 
 			Assert.Equal("1/10", shown(printed[1], "TxtIssueNum"));
@@ -157,7 +157,7 @@ public class QuizTests
 			Assert.Equal("チェックできる数が増えました<br><br>10 → 15", shown(printed[3], "TxtPopUp"));
 			Assert.Contains("[sound] se_check", printed[5]);
 			Assert.Equal(15, game.scalar("Select CurrentCheckLimit From M_System Where Idx = @p0", 1));
-			Assert.Equal(9, game.scalar("Select Count(*) From M_Issue Where IsCheck = 1"));
+			Assert.Equal(9, game.scalar("Select Count(*) From M_Issue Where IsCheck = @p0", 1));
 		}
 	}
 
@@ -242,19 +242,19 @@ public class QuizTests
 			Assert.Contains("=== TitleScene ===", printed[4]);
 
 			// Answered counts by SQL (30, 60, 90 in categories 2 and up): by play it would take as many answers.
-			string answer = "Update M_Issue Set LastTimeResult1 = 1 Where IssueClass = @p0 And IssueCategory Between @p1 And @p2";
-			game.exec(answer, 1, 2, 6);
+			string answer = "Update M_Issue Set LastTimeResult1 = @p3 Where IssueClass = @p0 And IssueCategory Between @p1 And @p2";
+			game.exec(answer, 1, 2, 6, 1);
 			printed = game.play(back);
 			Assert.Equal("アプリを応援していただけますか？", shown(printed[4], "TxtPleaseReview"));
 			Assert.DoesNotContain("[ad] interstitial", printed[4]);
 
-			game.exec(answer, 1, 2, 11);
+			game.exec(answer, 1, 2, 11, 1);
 			printed = game.play(back);
 			Assert.Equal("カテゴリ内の危険予測が<br>選択できるようになりました", shown(printed[4], "TxtPopUp"));
 			Assert.Equal(1, game.scalar("Select IsOpen From M_Content Where Content = @p0", 5));
 			Assert.Equal(0, game.scalar("Select IsOpen From M_Content Where Content = @p0", 1));
 
-			game.exec(answer, 1, 2, 16);
+			game.exec(answer, 1, 2, 16, 1);
 			printed = game.play(back);
 			Assert.StartsWith("ダークモードの切り替えが<br>設定できるようになりました", shown(printed[4], "TxtPopUp"));
 			Assert.Equal(1, game.scalar("Select IsOpen From M_Content Where Content = @p0", 1));
@@ -267,7 +267,7 @@ public class QuizTests
 		using (Game game = new Game())
 		{
 			// Ten bookmarks by SQL, the limit: by play it would take ten questions.
-			game.exec("Update M_Issue Set IsCheck = 1 Where IssueClass = @p0 And IssueNo Between @p1 And @p2", 1, 7, 16);
+			game.exec("Update M_Issue Set IsCheck = @p3 Where IssueClass = @p0 And IssueNo Between @p1 And @p2", 1, 7, 16, 1);
 			game.movieAdUnitId = "";
 			List<string> printed = game.play("TitleTapManager.tapMoshi", "PopUpController.tapPopUpYes", "PopUpController.tapPopUpOK",
 				"TitleTapManager.tapCategoryIssue 1", "MainTapManager.changeCheck", "MainPopUpController.tapPopUpYes");

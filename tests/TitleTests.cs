@@ -79,7 +79,7 @@ public class TitleTests
 		using (Game game = new Game())
 		{
 			// Every question of category 3 excluded (through the quiz's report it takes one run each).
-			game.exec("Update M_Issue Set Exclusion = 1 Where IssueClass = 1 And IssueCategory = @p0", 3);
+			game.exec("Update M_Issue Set Exclusion = @p1 Where IssueClass = @p1 And IssueCategory = @p0", 3, 1);
 			List<string> printed = game.play(
 				"ObjCrispInterstitial.thisDestroy", "TitleTapManager.tapScrollBottom", "look ScrlContent",
 				"TitleTapManager.tapScrollTop", "look ScrlContent",
@@ -170,15 +170,15 @@ public class TitleTests
 			// Category 3 gets 10 questions, 9 right and 1 wrong: 90 %.
 			for (int i = 0; i < 4; i++)
 			{
-				game.exec("Insert Into M_Issue (IssueClass, MoshiNo, IssueCategory, IssueNo, IssueText, LastTimeResult1) Values (1, 0, 3, @p0, 'テスト問題文', @p1)", 901 + i, i == 0 ? 2 : 1);
+				game.exec("Insert Into M_Issue (IssueClass, MoshiNo, IssueCategory, IssueNo, IssueText, LastTimeResult1) Values (@p2, @p3, @p4, @p0, @p5, @p1)", 901 + i, i == 0 ? 2 : 1, 1, 0, 3, "テスト問題文");
 			}
 			// Category 4: 3 right, 2 wrong, 1 untried of 6.
-			game.exec("Update M_Issue Set LastTimeResult1 = @p0 Where IssueClass = 1 And IssueCategory = 4 And IssueNo In (Select IssueNo From M_Issue Where IssueClass = 1 And IssueCategory = 4 Order By IssueNo Limit @p1)", 2, 5);
-			game.exec("Update M_Issue Set LastTimeResult1 = @p0 Where IssueClass = 1 And IssueCategory = 4 And IssueNo In (Select IssueNo From M_Issue Where IssueClass = 1 And IssueCategory = 4 Order By IssueNo Limit @p1)", 1, 3);
+			game.exec("Update M_Issue Set LastTimeResult1 = @p0 Where IssueClass = @p2 And IssueCategory = @p3 And IssueNo In (Select IssueNo From M_Issue Where IssueClass = @p2 And IssueCategory = @p3 Order By IssueNo Limit @p1)", 2, 5, 1, 4);
+			game.exec("Update M_Issue Set LastTimeResult1 = @p0 Where IssueClass = @p2 And IssueCategory = @p3 And IssueNo In (Select IssueNo From M_Issue Where IssueClass = @p2 And IssueCategory = @p3 Order By IssueNo Limit @p1)", 1, 3, 1, 4);
 			// Category 2: all tried, 5 of 6 right.
 			game.exec("Update M_Issue Set LastTimeResult1 = @p0 Where IssueClass = @p1 And IssueCategory = @p2", 1, 1, 2);
 			game.exec("Update M_Issue Set LastTimeResult1 = @p0 Where IssueClass = @p1 And IssueCategory = @p2 And IssueNo = (Select Min(IssueNo) From M_Issue Where IssueClass = @p1 And IssueCategory = @p2)", 2, 1, 2);
-			game.exec("Update M_System Set ScreenMode = @p0 Where Idx = 1", 1);
+			game.exec("Update M_System Set ScreenMode = @p0 Where Idx = @p0", 1);
 
 			List<string> printed = game.play("look ImgStar01", "look ImgStar02", "look ImgStar03", "look ImgStar04",
 				"look ImgGageCorrect04", "look ImgGageIncorrect04", "look PnlBackGround", "look PnlTitle");
