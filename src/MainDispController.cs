@@ -430,6 +430,7 @@ public class MainDispController : MonoBehaviour
             // follows currentIssueSubIdx.
             this.dispIssueSubNum(this._localData.lstMIssueSub[this._localData.currentIssuedBigIssueCount].Count);
             this.setFocusIssueSubNum(this._localData.currentIssueSubIdx);
+            this.txtCorrectAnswer.text = "正解:" + (this._localData.lstMIssueSub[this._localData.currentIssuedBigIssueCount][this._localData.currentIssueSubIdx].CorrectAnswer == 1 ? "正" : "誤");
 
             // Sub-index 0 first plays the large issue's page animation and types its base text;
             // the base text is shown again for later sub-issues but not replayed.

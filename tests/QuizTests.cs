@@ -118,6 +118,7 @@ public class QuizTests
 			Assert.Contains("active=True", printed[11]);
 			Assert.StartsWith("警音器を鳴らせば", shown(printed[13], "TxtIssueB"));
 			Assert.Contains("color=RGBA(0.000, 0.000, 0.000, 1.000)", printed[14]);
+			Assert.Equal("正解:誤", shown(printed[15], "TxtCorrectAnswer"));
 			Assert.Equal("2/3", shown(printed[18], "TxtIssueNum"));
 			Assert.Contains("[sound] se_page", printed[18]);
 			Assert.Equal("結果:不正解", shown(printed[21], "TxtAnswerResult"));
