@@ -42,7 +42,6 @@ namespace UnityEngine
 		public static void Destroy(Object obj) { Engine.destroy(obj); }
 		public static void DontDestroyOnLoad(Object target) { Engine.keep(target); }
 		public static Object FindObjectOfType(Type type) { return Engine.findObjectOfType(type); }
-		public static T FindObjectOfType<T>() where T : Object { return (T)Engine.findObjectOfType(typeof(T)); }
 		public static T Instantiate<T>(T original, Transform parent) where T : Object { return Engine.instantiate(original, parent); }
 	}
 
@@ -149,7 +148,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal Transform m_Parent;
 		internal readonly List<Transform> m_Children = new List<Transform>();
@@ -164,8 +163,6 @@ namespace UnityEngine
 		}
 
 		public Transform parent { get { return m_Parent; } set { SetParent(value); } }
-		public int childCount { get { return m_Children.Count; } }
-		public Transform GetChild(int index) { return m_Children[index]; }
 
 		public void SetParent(Transform newParent) { SetParent(newParent, true); }
 
@@ -175,8 +172,6 @@ namespace UnityEngine
 			m_Parent = newParent;
 			if (newParent != null) newParent.m_Children.Add(this);
 		}
-
-		public IEnumerator GetEnumerator() { return m_Children.ToList().GetEnumerator(); }
 	}
 
 	public class RectTransform : Transform
@@ -248,8 +243,6 @@ namespace UnityEngine
 	/// <summary>A device: prints the clip that it plays.</summary>
 	public class AudioSource : Behaviour
 	{
-		public AudioClip clip;
-
 		public void PlayOneShot(AudioClip clip)
 		{
 			if (clip != null) Engine.print("[sound] " + clip.name);
@@ -421,7 +414,6 @@ namespace UnityEngine
 	{
 		static readonly System.Random s_Random = new System.Random(0);
 		public static int Range(int min, int max) { return max <= min ? min : s_Random.Next(min, max); }
-		public static float Range(float min, float max) { return min + (float)s_Random.NextDouble() * (max - min); }
 	}
 
 	public static class SystemInfo
@@ -852,8 +844,7 @@ namespace UnityEngine
 				else if (endOfFrame) ready = false;
 				else if (co.waitFor is WaitForSeconds) ready = time >= co.resumeAt - 0.0001f;
 				else if (co.waitFor is AsyncOperation) ready = ((AsyncOperation)co.waitFor).isDone;
-				else if (co.waitFor is Coroutine) ready = ((Coroutine)co.waitFor).done;
-				else ready = true;
+					else ready = true;
 				if (ready) advance(co);
 			}
 		}
