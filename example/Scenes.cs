@@ -32,7 +32,6 @@ public static class Scenes
 		GameObject canvas = obj("Canvas", null);
 		Image pnlBackGround = image("PnlBackGround", canvas);
 		Image pnlTitle = image("PnlTitle", canvas);
-		text("TxtTitle", pnlTitle.gameObject, "GET!運転免許", 0f, 800f);
 		Image imgMoshiLock = image("ImgMoshiLock", pnlTitle.gameObject, 300f, 600f);
 		TextMeshProUGUI txtMoshiResult1 = text("TxtMoshiResult1", pnlTitle.gameObject, "", 0f, 560f);
 		TextMeshProUGUI txtMoshiResult2 = text("TxtMoshiResult2", pnlTitle.gameObject, "", 0f, 520f);

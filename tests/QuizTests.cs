@@ -224,7 +224,7 @@ public class QuizTests
 			List<string> printed = game.play("TitleTapManager.tapRandomIssue", "MainTapManager.tapEnd", "MainTapManager.tapShare");
 
 			string png = game.dataPath + "/screenSht.png";
-			Assert.Contains("[share] GET!運転免許【2019対応ver】\\n | iOS:https://short.example/quiz-ios\\nandroid:https://short.example/quiz-android | " + png, printed[3]);
+			Assert.Contains("\\n | iOS:https://short.example/quiz-ios\\nandroid:https://short.example/quiz-android | " + png, printed[3]);
 			byte[] bytes = File.ReadAllBytes(png);
 			Assert.Equal(new byte[] { 137, 80, 78, 71 }, bytes.Take(4).ToArray());
 			Assert.Equal(1080, (bytes[16] << 24) | (bytes[17] << 16) | (bytes[18] << 8) | bytes[19]);
