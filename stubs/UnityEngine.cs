@@ -844,7 +844,7 @@ namespace UnityEngine
 				else if (endOfFrame) ready = false;
 				else if (co.waitFor is WaitForSeconds) ready = time >= co.resumeAt - 0.0001f;
 				else if (co.waitFor is AsyncOperation) ready = ((AsyncOperation)co.waitFor).isDone;
-					else ready = true;
+				else ready = true;
 				if (ready) advance(co);
 			}
 		}
