@@ -51,14 +51,18 @@ public class AdMobMovieAdManager : SingletonMonoBehaviour<AdMobMovieAdManager> {
 	}
 	
 	void Update (){
-		// Completion needs both the reward event and the close event, in either order. Checking
-		// here runs the scene callbacks from Unity's frame loop rather than inside the ad
+		// Completion needs both the reward event and the close event; the reward comes before the
+		// close, so a close with no reward is a video left early and takes the failure path.
+		// Checking here runs the scene callbacks from Unity's frame loop rather than inside the ad
 		// handlers. The flags are cleared first so completion runs once.
 		if (this.IsReworded && this.IsClosed) {
 			this.IsReworded = false;
 			this.IsClosed = false;
 			Debug.Log("YES!!!");	
 			playAdMovieComp();
+		} else if (this.IsClosed) {
+			this.IsClosed = false;
+			playMovieFailed();
 		}		
 	}
 	

@@ -161,8 +161,9 @@ public class CommonUtil : SingletonMonoBehaviour<CommonUtil>
 
         //キャプチャした画像をPNGに変換
         byte[] bytes = ImageConversion.EncodeToPNG(clipTex);
-        // Only the full capture is destroyed here. The trimmed texture is what was encoded.
+        // Both the full capture and the trimmed texture are destroyed once encoded.
         Destroy(texture);
+        Destroy(clipTex);
 
         //既に同じパスにファイルがあったら削除しておく
         if (File.Exists(texture_url))

@@ -760,10 +760,12 @@ public class MIssueAccess {
 		result += "LastUpdateMonth = " + mIssue.LastUpdateMonth + ", ";
 		result += "LastUpdateDay = " + mIssue.LastUpdateDay + ", ";
 		result += "LastUpdateHour = " + mIssue.LastUpdateHour + ", ";
-		result += "LastUpdateMinute = " + mIssue.LastUpdateMinute;
+		result += "LastUpdateMinute = " + mIssue.LastUpdateMinute + ", ";
+		result += "LastUpdateSecond = " + mIssue.LastUpdateSecond;
 
 		// 主キー
 		result += " Where IssueClass = " + mIssue.IssueClass;
+		result += " And MoshiNo = " + mIssue.MoshiNo;
 		result += " And IssueCategory = " + mIssue.IssueCategory;
 		result += " And CategoryInternalNo = " + mIssue.CategoryInternalNo;
 		result += " And IssueType = " + mIssue.IssueType;

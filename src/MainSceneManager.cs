@@ -308,9 +308,8 @@ public class MainSceneManager : MonoBehaviour
         }
         else if (SingletonMonoBehaviour<GlobalData>.Instance.mondaiType == GlobalData.MONDAI_TYPE.CATEGORY)
         {
-            // Always loads 10, even when the selected category is 99, unlike Start which loads 3
-            // for it.
-            _dataCtrl.setIssueDataByCategory(SingletonMonoBehaviour<GlobalData>.Instance.selectCategory, 10);
+            // Loads as Start does: 3 for category 99, 10 for the others.
+            _dataCtrl.setIssueDataByCategory(SingletonMonoBehaviour<GlobalData>.Instance.selectCategory, (SingletonMonoBehaviour<GlobalData>.Instance.selectCategory == 99) ? 3 : 10);
         }
 
         _mainDispCtrl.init();
@@ -354,8 +353,8 @@ public class MainSceneManager : MonoBehaviour
     */
     public void changeCheck()
     {
-        // チェックできる数を超えていない場合
-        if (_dataCtrl.currentCheckCount() < _localData.mSystemEntity.CurrentCheckLimit)
+        // チェックできる数を超えていない場合、またはチェック済みを外す場合
+        if (_dataCtrl.currentCheckCount() < _localData.mSystemEntity.CurrentCheckLimit || _localData.lstMIssue[_localData.currentIssueIdx].IsCheck != 0)
         {
             SingletonMonoBehaviour<AudioManager>.Instance.PlaySE("se_check", 0.0f);
 

@@ -111,6 +111,7 @@ public class PopUpController : MonoBehaviour
         gameObject.SetActive(true);
         imgPopUpFrame.gameObject.SetActive(false);
         imgMoshiTypeSelectFrame.gameObject.SetActive(false);
+        imgPleaseReviewFrame.gameObject.SetActive(false);
         // The previous run faded the image's alpha to 0. Restoring the colour captured in Awake
         // makes the next animation visible again.
         imgProgress.color = _progressColor;
@@ -343,14 +344,15 @@ public class PopUpController : MonoBehaviour
     }
 
     /// <summary>
-    /// The exam type selector shares this overlay, so opening it hides the progress image and the
-    /// message frame.
+    /// The exam type selector shares this overlay, so opening it hides the progress image, the
+    /// message frame and the review frame.
     /// </summary>
     public void dispMoshiTypeSelect()
     {
         gameObject.SetActive(true);
         imgProgress.gameObject.SetActive(false);
         imgPopUpFrame.gameObject.SetActive(false);
+        imgPleaseReviewFrame.gameObject.SetActive(false);
         imgMoshiTypeSelectFrame.gameObject.SetActive(true);
     }
 

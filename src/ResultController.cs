@@ -142,9 +142,8 @@ public class ResultController : MonoBehaviour {
 					txtMoshiResultBig[0].gameObject.SetActive(true);
 					txtMoshiResultBig[0].text = text01;
 
-					// The loop only ends once two labels are written. If chData has one entry,
-					// that entry is written twice. If it is empty, the loop never ends. From a
-					// third entry on, the index reaches slot 3 before the flag is checked again.
+					// Each sub-question gets one label, once, until the labels run out; an empty
+					// list writes none.
 					while (!areaIsFull) {
 						for (var j = 0; j < chData.Count; j++) {
 							txtMoshiResultBig[index03+1].gameObject.SetActive(true);
@@ -152,10 +151,11 @@ public class ResultController : MonoBehaviour {
 
 							index03++;
 
-							if (index03 >= 2) {
-								areaIsFull = true;
+							if (index03 + 1 >= txtMoshiResultBig.Length) {
+								break;
 							}
 						}
+						areaIsFull = true;
 					}
 				}
 
@@ -260,10 +260,11 @@ public class ResultController : MonoBehaviour {
 
 							index03++;
 
-							if (index03 >= 2) {
-								areaIsFull = true;
+							if (index03 + 1 >= txtMoshiResultBig.Length) {
+								break;
 							}
 						}
+						areaIsFull = true;
 					}
 				}
 

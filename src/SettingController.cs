@@ -365,8 +365,7 @@ public class SettingController : MonoBehaviour {
 		//効果音
 		SingletonMonoBehaviour<AudioManager>.Instance.PlaySE("se_toggle", 0);
 
-		// SE_OnOff is counted as a change by checkSettingChenged, yet settingCommit does not save
-		// it, so the warning will keep appearing after a commit.
+		// SE_OnOff is counted as a change by checkSettingChenged, and settingCommit saves it.
 		_mSystemEntityAfter.SE_OnOff =  (_mSystemEntityAfter.SE_OnOff == 0) ? 1 : 0;
 		setButtonImage(_mSystemEntityAfter);
 	}
@@ -457,11 +456,9 @@ public class SettingController : MonoBehaviour {
 		//プログレス開始
 		_titleSceneMngrComponent.startProgress(PopUpController.PROGRESS_TYPE.SETTING_COMMIT);
 		
-		// The second argument is always 1, whatever the SE toggle holds, so a changed SE_OnOff is
-		// not written; the remaining values come from the After entity in the order the update
-		// method takes them.
+		// The values come from the After entity in the order the update method takes them.
 		_mSystemAccs.updateDataSetting(
-			_mSystemEntityAfter.BGM, 1, _mSystemEntityAfter.ScreenMode, _mSystemEntityAfter.FontSize,
+			_mSystemEntityAfter.BGM, _mSystemEntityAfter.SE_OnOff, _mSystemEntityAfter.ScreenMode, _mSystemEntityAfter.FontSize,
 			_mSystemEntityAfter.NextIssueSetting, _mSystemEntityAfter.VibeSetting);
 		//ダークモード設定
 		_mContentAccs.updateData("ContentStatus", MContentAccess.CONTENT_TYPE.DARK_MODE_SETTING, getContentAfterStatus(MContentAccess.CONTENT_TYPE.DARK_MODE_SETTING));

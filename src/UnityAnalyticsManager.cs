@@ -63,10 +63,10 @@ public class UnityAnalyticsManager : SingletonMonoBehaviour<UnityAnalyticsManage
     }
 
     // カスタムイベント送信
-    public void sendCustomEvent(EVENT_TYPE eventType)
+    public void sendCustomEvent(EVENT_TYPE eventType, int val = 0)
     {
-        // Only the default val of 0 is passed here, so category events always carry the number 0.
-        var val1 = this.getEventNm(eventType);
+        // val is the category number that the category events carry in their name.
+        var val1 = this.getEventNm(eventType, val);
 
         string eventName = val1;
         // The event name doubles as the single parameter key, each with the value true.

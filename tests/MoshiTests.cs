@@ -132,6 +132,9 @@ public class MoshiTests
 			{
 				game.exec("Insert Into D_MoshiResult (ResultNum, MoshiNo, IssueCount, CorrectCount, Score) Values (@p0, @p1, 5, 4, @p2)", row[0], row[1], row[2]);
 			}
+			// Exam 2 given a question numbered as exam 1's first: saving exam 1 leaves it alone.
+			game.exec("Insert Into M_Issue (IssueClass, MoshiNo, IssueCategory, CategoryInternalNo, IssueType, IssueNo, IssueText, Commentary, CorrectAnswer) "
+				+ "Select IssueClass, @p0, IssueCategory, CategoryInternalNo, IssueType, IssueNo, IssueText, Commentary, CorrectAnswer From M_Issue Where IssueClass = @p1 And MoshiNo = @p2 And IssueNo = @p2", 2, 2, 1);
 			List<string> commands = UNLOCK.Concat(new[] { "TitleTapManager.tapMoshi", "PopUpController.tapMoshiType 2",
 				"MainTapManager.tapAnswerSei", "MainTapManager.tapEnd", "MainTapManager.tapReturnToTitle" }).ToList();
 			List<string> printed = game.play(commands.ToArray());
@@ -152,6 +155,22 @@ public class MoshiTests
 			Assert.Contains("TxtMoshiResult2: ２回前：88点", Game.screen(printed[first + 3]));
 			Assert.Contains("TxtMoshiResult3: ３回前：65点", Game.screen(printed[first + 3]));
 			Assert.Equal(1, game.scalar("Select Count(*) From D_MoshiResult Where ResultNum = @p0 And MoshiNo = @p1 And IssueCount = @p2 And CorrectCount = @p3 And Score = @p4", 10, 1, 2, 1, 1));
+			Assert.Equal(1, game.scalar("Select LastTimeResult1 From M_Issue Where IssueClass = @p0 And MoshiNo = @p1 And IssueNo = @p1", 2, 1));
+			Assert.Equal(0, game.scalar("Select LastTimeResult1 From M_Issue Where IssueClass = @p0 And MoshiNo = @p0 And IssueNo = @p1", 2, 1));
+		}
+	}
+
+	[Fact]
+	public void aBigQuestionWithOneSubQuestionGetsOneLabelAndOneMark()
+	{
+		using (Game game = new Game())
+		{
+			game.exec("Delete From M_IssueSub Where IssueClass = @p0 And MoshiNo = @p1 And IssueSubNo > @p1", 2, 1);
+			List<string> printed = game.play(UNLOCK.Concat(new[] { "TitleTapManager.tapMoshi", "PopUpController.tapMoshiType 2", "MainTapManager.tapEnd" }).ToArray());
+
+			string sheet = printed[UNLOCK.Length + 3];
+			Assert.Contains("TxtMoshiResultBig01_1: 　01.―", sheet);
+			Assert.DoesNotContain("TxtMoshiResultBig01_2:", sheet);
 		}
 	}
 

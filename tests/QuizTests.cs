@@ -150,15 +150,22 @@ public class QuizTests
 
 			// Nine more bookmarks by SQL (ten in all, the limit): by play it would take nine more questions.
 			game.exec("Update M_Issue Set IsCheck = @p3 Where IssueClass = @p0 And IssueNo Between @p1 And @p2", 1, 7, 15, 1);
-			printed = game.play("TitleTapManager.tapCheckedIssue", "MainTapManager.changeCheck", "MainPopUpController.tapPopUpYes", "MainPopUpController.tapPopUpOK", "MainTapManager.changeCheck");
+			// At the limit a bookmark still comes off (and goes back on); a new one asks for the video.
+			printed = game.play("TitleTapManager.tapCheckedIssue", "MainTapManager.changeCheck", "look ImgCheck", "MainTapManager.changeCheck",
+				"MainTapManager.tapEnd", "MainTapManager.tapReturnToTitle", "TitleTapManager.tapCategoryIssue 4",
+				"MainTapManager.changeCheck", "MainPopUpController.tapPopUpYes", "MainPopUpController.tapPopUpOK", "MainTapManager.changeCheck");
 
 			Assert.Equal("1/10", shown(printed[1], "TxtIssueNum"));
-			Assert.Equal("チェックできる数が限界です<br>短い動画を視聴して、チェック<br>できる問題の数を増やしますか？", shown(printed[2], "TxtPopUp"));
-			Assert.Contains("[ad] rewarded video played", printed[3]);
-			Assert.Equal("チェックできる数が増えました<br><br>10 → 15", shown(printed[3], "TxtPopUp"));
-			Assert.Contains("[sound] se_check", printed[5]);
+			Assert.Contains("[sound] se_check", printed[2]);
+			Assert.Null(shown(printed[2], "TxtPopUp"));
+			Assert.Contains("sprite=check_off", printed[3]);
+			Assert.Contains("[sound] se_check", printed[4]);
+			Assert.Equal("チェックできる数が限界です<br>短い動画を視聴して、チェック<br>できる問題の数を増やしますか？", shown(printed[8], "TxtPopUp"));
+			Assert.Contains("[ad] rewarded video played", printed[9]);
+			Assert.Equal("チェックできる数が増えました<br><br>10 → 15", shown(printed[9], "TxtPopUp"));
+			Assert.Contains("[sound] se_check", printed[11]);
 			Assert.Equal(15, game.scalar("Select CurrentCheckLimit From M_System Where Idx = @p0", 1));
-			Assert.Equal(9, game.scalar("Select Count(*) From M_Issue Where IsCheck = @p0", 1));
+			Assert.Equal(11, game.scalar("Select Count(*) From M_Issue Where IsCheck = @p0", 1));
 		}
 	}
 
@@ -287,11 +294,15 @@ public class QuizTests
 	{
 		using (Game game = new Game())
 		{
+			// A fourth big question (100): a round, and its retry, still serve three.
+			game.exec("Insert Into M_Issue (IssueClass, MoshiNo, IssueCategory, CategoryInternalNo, IssueType, IssueNo, IssueText, Commentary, CorrectAnswer, IssueImageType, IssueImageNo) "
+				+ "Select IssueClass, MoshiNo, IssueCategory, @p0, IssueType, @p1, IssueText, Commentary, CorrectAnswer, IssueImageType, IssueImageNo From M_Issue Where IssueClass = @p2 And IssueNo = @p3", 4, 100, 1, 99);
 			// Round 1 answers question 97 right and leaves 98 and 99: the retry serves 98 first.
 			List<string> printed = game.play(new[] { "TitleSceneManager.debug 3" }.Concat(round("TitleTapManager.tapCategoryIssue 99", "Sei", "Go", "Sei"))
 				.Concat(new[] { "MainTapManager.tapEnd", "MainTapManager.tapRetry", "look ImgIssueSubNum3", "MainTapManager.tapAnswerSei", "MainTapManager.tapNext", "MainTapManager.tapAnswerGo", "MainTapManager.tapEnd" }).ToArray());
 
 			Assert.Equal("1問中 1問正解", shown(printed[9], "TxtCorrectCount"));
+			Assert.Equal("1/3", shown(printed[10], "TxtIssueNum"));
 			Assert.Equal("カテゴリ:99 問題No:98", shown(printed[10], "TxtIssueNumDetail"));
 			Assert.StartsWith("交差点で右折待ち", shown(printed[10], "TxtIssueA"));
 			Assert.StartsWith("トラックのかげから", shown(printed[10], "TxtIssueB"));

@@ -22,7 +22,7 @@ public class SettingTests
 				"TitleTapManager.tapSetting", "look BtnSettingVibe", "look BtnSettingFontSizeM",
 				"SettingController.settingVibeChange", "SettingController.settingNextMode",
 				"SettingController.settingFontSizeChange 3", "SettingController.settingIssueSpeedChange",
-				"look BtnSettingVibe", "look BtnSettingFontSizeL", "look BtnSettingIssueSpeed",
+				"look BtnSettingVibe", "look BtnSettingFontSizeL", "look BtnSettingIssueSpeed", "SettingController.settingSEChange",
 				"SettingController.settingCommit", "PopUpController.tapPopUpOK", "look PnlSetting",
 				"TitleTapManager.tapCategoryIssue 1", "MainTapManager.tapAnswerGo");
 
@@ -32,15 +32,15 @@ public class SettingTests
 			Assert.Contains("sprite=btn_off ", printed[8]);
 			Assert.Contains(ON_COLOR, printed[9]);
 			Assert.Contains("sprite=btn_on_all ", printed[10]);
-			Assert.Contains("progress処理終了しました", printed[11]);
-			Assert.Contains("TxtPopUp: 設定を適用しました", Game.screen(printed[11]));
-			Assert.DoesNotContain("TxtSettingTitle", Game.screen(printed[12]));
-			Assert.Contains("active=False", printed[13]);
-			string answered = printed[15];
+			Assert.Contains("progress処理終了しました", printed[12]);
+			Assert.Contains("TxtPopUp: 設定を適用しました", Game.screen(printed[12]));
+			Assert.DoesNotContain("TxtSettingTitle", Game.screen(printed[13]));
+			Assert.Contains("active=False", printed[14]);
+			string answered = printed[16];
 			Assert.Contains("TxtAnswerResult: 結果:不正解", Game.screen(answered));
 			Assert.DoesNotContain("[vibrate]", answered);
 			Assert.Contains("TxtNextScreen: 画面をタップして次へ", Game.screen(answered));
-			Assert.Equal(1, game.scalar("Select Count(*) From M_System Where Idx = @p0 And VibeSetting = @p1 And NextIssueSetting = @p2 And FontSize = @p3", 1, 0, 1, 3));
+			Assert.Equal(1, game.scalar("Select Count(*) From M_System Where Idx = @p0 And VibeSetting = @p1 And NextIssueSetting = @p2 And FontSize = @p3 And SE_OnOff = @p4", 1, 0, 1, 3, 0));
 			Assert.Equal(2, game.scalar("Select ContentStatus From M_Content Where Content = @p0", 6));
 		}
 	}
@@ -252,13 +252,16 @@ public class SettingTests
 
 			List<string> printed = game.play(
 				"TitleTapManager.tapRandomIssue", "MainTapManager.tapEnd", "MainTapManager.tapReturnToTitle", "PopUpController.tapDontReview",
-				"look PnlPopUp", "TitleTapManager.tapRandomIssue", "MainTapManager.tapEnd", "MainTapManager.tapReturnToTitle");
+				"look PnlPopUp", "TitleSceneManager.debug 3", "TitleTapManager.tapMoshi", "PopUpController.tapCloseMoshiTypeSelect",
+				"TitleTapManager.tapRandomIssue", "MainTapManager.tapEnd", "MainTapManager.tapReturnToTitle");
 
 			Assert.Contains("TxtPleaseReview: アプリを応援していただけますか？", Game.screen(printed[3]));
 			Assert.DoesNotContain("[url]", printed[4]);
 			Assert.Contains("active=False", printed[5]);
-			Assert.DoesNotContain("TxtPleaseReview", printed[8]);
-			Assert.Contains("[ad] interstitial shown", printed[8]);
+			Assert.Contains("TxtMoshiTypeSelect: 模試の形式を選択してください", Game.screen(printed[7]));
+			Assert.DoesNotContain("TxtPleaseReview", Game.screen(printed[7]));
+			Assert.DoesNotContain("TxtPleaseReview", printed[11]);
+			Assert.Contains("[ad] interstitial shown", printed[11]);
 			Assert.Equal(1, game.scalar("Select ReviewFlg From M_System Where Idx = @p0", 1));
 			Assert.Equal(0, game.scalar("Select IsOpen From M_Content Where Content = @p0", 4));
 		}
