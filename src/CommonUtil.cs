@@ -246,8 +246,8 @@ public class CommonUtil : SingletonMonoBehaviour<CommonUtil>
     {
         bool is3_4 = false;
 
-        float wPix = (float)Screen.width;
-        float hPix = (float)Screen.height;
+        float wPix = Screen.width;
+        float hPix = Screen.height;
         // The ratio is height over width. Example: 768x1024 gives 1.333, which is under 1.34, so
         // true. 1080x1920 gives 1.78, so false.
         float hRatio = hPix / wPix;

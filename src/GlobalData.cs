@@ -79,9 +79,9 @@ public class GlobalData : SingletonMonoBehaviour<GlobalData> {
 	private bool checkPhoneX_Aspect()
 	{
 		bool isPhoneX = false;
-        float scrh = (float)Screen.height; 
-        float scrw = (float)Screen.width; 
-        float aspect = (float)scrh / (float)scrw;
+        float scrh = Screen.height; 
+        float scrw = Screen.width; 
+        float aspect = scrh / scrw;
 		
         if (aspect > 2.1f) 
 		{ 

@@ -436,7 +436,7 @@ public class PopUpController : MonoBehaviour
         gameObject.SetActive(false);
 
         // 選択された(一問一答 or 本番形式)で模試を開く
-        _titleSceneMngr.startMoshi((GlobalData.ISSUE_FORM)(moshiTypeNo == 1 ? GlobalData.ISSUE_FORM.NORMAL : GlobalData.ISSUE_FORM.HONBAN));
+        _titleSceneMngr.startMoshi(moshiTypeNo == 1 ? GlobalData.ISSUE_FORM.NORMAL : GlobalData.ISSUE_FORM.HONBAN);
     }
 
     public void tapReview()
