@@ -69,7 +69,6 @@ public class DataController : MonoBehaviour
         // Resets the score and indexes before the question list is replaced, so no counter points
         // into an old list.
         this.setIssueDataBeforeInit();
-        this._localData.lstMIssue = new List<MIssueEntity>();
 
         // ランダムで読み込む問題を特定
         var issueCount = 10;
@@ -98,8 +97,7 @@ public class DataController : MonoBehaviour
             issueArray[i] = tempNo;
         }
 
-        var tempMIssueList = this._mIssueAccs.selectDataByRandom(issueArray);
-        this._localData.lstMIssue = tempMIssueList;
+        this._localData.lstMIssue = this._mIssueAccs.selectDataByRandom(issueArray);
     }
 
     /// <summary>
@@ -108,10 +106,8 @@ public class DataController : MonoBehaviour
     public void setIssueDataByChecked()
     {
         this.setIssueDataBeforeInit();
-        this._localData.lstMIssue = new List<MIssueEntity>();
 
-        var tempMIssueList = this._mIssueAccs.selectDataByChecked();
-        this._localData.lstMIssue = tempMIssueList;
+        this._localData.lstMIssue = this._mIssueAccs.selectDataByChecked();
 
         // Only questions in category 99 get sub-question lists, added in list order, so
         // lstMIssueSub index k matches the k-th category-99 question.
@@ -130,10 +126,8 @@ public class DataController : MonoBehaviour
     public void setIssueDataByCategory(int category, int count)
     {
         this.setIssueDataBeforeInit();
-        this._localData.lstMIssue = new List<MIssueEntity>();
 
-        var tempMIssueList = this._mIssueAccs.selectDataByCategory(category, count);
-        this._localData.lstMIssue = tempMIssueList;
+        this._localData.lstMIssue = this._mIssueAccs.selectDataByCategory(category, count);
 
         for (int i = 0; i < this._localData.lstMIssue.Count; i++)
         {
@@ -150,10 +144,8 @@ public class DataController : MonoBehaviour
     public void setIssueDataByMoshi(int moshiNo, int count)
     {
         this.setIssueDataBeforeInit();
-        this._localData.lstMIssue = new List<MIssueEntity>();
         
-        var tempMIssueList = this._mIssueAccs.selectDataByMoshi(moshiNo, count);
-        this._localData.lstMIssue = tempMIssueList;
+        this._localData.lstMIssue = this._mIssueAccs.selectDataByMoshi(moshiNo, count);
 
         for (int i = 0; i < this._localData.lstMIssue.Count; i++)
         {
@@ -185,19 +177,15 @@ public class DataController : MonoBehaviour
     public void setIssueDataByCategoryImage()
     {
         this.setIssueDataBeforeInit();
-        this._localData.lstMIssue = new List<MIssueEntity>();
 
-        List<MIssueEntity> tempMIssueList = this._mIssueAccs.selectDataByImageIssue(1);
-        this._localData.lstMIssue = tempMIssueList;
+        this._localData.lstMIssue = this._mIssueAccs.selectDataByImageIssue(1);
     }
 
     public void setIssueDataByMoshiImage()
     {
         this.setIssueDataBeforeInit();
-        this._localData.lstMIssue = new List<MIssueEntity>();
 
-        List<MIssueEntity> tempMIssueList = this._mIssueAccs.selectDataByImageIssue(2);
-        this._localData.lstMIssue = tempMIssueList;
+        this._localData.lstMIssue = this._mIssueAccs.selectDataByImageIssue(2);
     }
 
     /// <summary>

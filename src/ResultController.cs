@@ -91,7 +91,6 @@ public class ResultController : MonoBehaviour {
 
 		int index01 = 0;
 		int index02 = 0;
-		var mIssueSubAccess = new MIssueSubAccess();
 
 		// index01 counts regular questions and picks the next txtMoshiResult slot, so that array
 		// needs at least as many entries as there are non-99 questions in lstMIssue.
@@ -135,12 +134,10 @@ public class ResultController : MonoBehaviour {
 				}
 
 				if (txtMoshiResultBig != null) {
-					var text01 = "【" + (_localData.lstMIssue[i].IssueNo.ToString().Length <= 1 ? "0" + _localData.lstMIssue[i].IssueNo.ToString() : _localData.lstMIssue[i].IssueNo.ToString()) + "】";
-
 					// Slot 0 holds the parent question number. Sub-question labels start at slot
 					// 1.
 					txtMoshiResultBig[0].gameObject.SetActive(true);
-					txtMoshiResultBig[0].text = text01;
+					txtMoshiResultBig[0].text = "【" + (_localData.lstMIssue[i].IssueNo.ToString().Length <= 1 ? "0" + _localData.lstMIssue[i].IssueNo.ToString() : _localData.lstMIssue[i].IssueNo.ToString()) + "】";
 
 					// Each sub-question gets one label, once, until the labels run out; an empty
 					// list writes none.
@@ -184,7 +181,6 @@ public class ResultController : MonoBehaviour {
 	public void dispMoshiIssueResult() {
 		int index01 = 0;
 		int index02 = 0;
-		var mIssueSubAccess = new MIssueSubAccess();
 		string dispText = string.Empty;
 
 		// The marks are appended with += to the labels set up in initResultMoshiContent. Calling

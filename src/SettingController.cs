@@ -257,11 +257,9 @@ public class SettingController : MonoBehaviour {
 		if(resultMSystemEntityList.Count > 0)
         {
 			//Before情報をもとに、After情報の初期値をセットする
-			_mSystemEntityAfter	 = new MSystemEntity();
-			// The new MSystemEntity above is replaced at once; the After entity is the object the
-			// query returned, so toggles mutate it directly. If the query finds no row,
-			// _mSystemEntityAfter keeps its previous value (null on first display) and later
-			// toggles would throw.
+			// The After entity is the object the query returned, so toggles mutate it directly. If
+			// the query finds no row, _mSystemEntityAfter keeps its previous value (null on first
+			// display) and later toggles would throw.
 			_mSystemEntityAfter   = resultMSystemEntityList[0];
 
 		}
@@ -271,12 +269,8 @@ public class SettingController : MonoBehaviour {
 		}
 
 		//コンテンツマスタ
-		List<MContentEntity> resultMContentEntityList;
-		//現在
 		//アンロック、ステータスなどを保持するため、コンテンツマスタリストを保持しておく
-		resultMContentEntityList  = _mContentAccs.selectData(MContentAccess.SELECT_PATERN.M_CONTENT_SELECT_ALL, MContentAccess.CONTENT_TYPE.NONE);
-		//適用後
-		_lstContentEntityAfter  	= resultMContentEntityList;
+		_lstContentEntityAfter  	= _mContentAccs.selectData(MContentAccess.SELECT_PATERN.M_CONTENT_SELECT_ALL, MContentAccess.CONTENT_TYPE.NONE);
 
 	}
 

@@ -66,14 +66,12 @@ public class UnityAnalyticsManager : SingletonMonoBehaviour<UnityAnalyticsManage
     public void sendCustomEvent(EVENT_TYPE eventType, int val = 0)
     {
         // val is the category number that the category events carry in their name.
-        var val1 = this.getEventNm(eventType, val);
-
-        string eventName = val1;
+        string eventName = this.getEventNm(eventType, val);
         // The event name doubles as the single parameter key, each with the value true.
         Analytics.CustomEvent(
             eventName, new Dictionary<string, object>
             {
-                { val1, true },
+                { eventName, true },
             });
     }
 
@@ -120,13 +118,12 @@ public class UnityAnalyticsManager : SingletonMonoBehaviour<UnityAnalyticsManage
     {
         // Builds one event name per question from six ids joined by underscores, e.g.
         // "問題報告_1_2_3_4_5_6".
-        string eventKei = "問題報告_" + issueClass + "_" + moshiNo + "_" + issueCategory + "_" + categoryInternalNo + "_" + issueType + "_" + issueNo;
+        string eventName = "問題報告_" + issueClass + "_" + moshiNo + "_" + issueCategory + "_" + categoryInternalNo + "_" + issueType + "_" + issueNo;
 
-        string eventName = eventKei;
         Analytics.CustomEvent(
             eventName, new Dictionary<string, object>
             {
-                { eventKei, true },
+                { eventName, true },
             });
 
     }
