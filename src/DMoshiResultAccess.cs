@@ -234,14 +234,14 @@ public class DMoshiResultAccess
 
     //updateSqlの作成
     private string updateSql(
-        string ColumunNm,
+        string columnNm,
         int key1,
         int val
         )
     {
         string sql = string.Empty;
         sql = "Update D_MoshiResult Set ";
-        sql += ColumunNm;
+        sql += columnNm;
         sql += " = ";
         sql += val;
         sql += " Where " + RESULT_NUM + " = " + key1;

@@ -130,14 +130,14 @@ public class MContentAccess
 
     //updateSqlの作成
     private string updateSql(
-    string ColumunNm,
+    string columnNm,
     CONTENT_TYPE key1,
     int val
     )
     {
         string sql = string.Empty;
         sql = "Update M_Content Set ";
-        sql += ColumunNm;
+        sql += columnNm;
         sql += " = ";
         sql += val;
         // Same cast as in selectSql. The key must be written as its number.

@@ -724,11 +724,11 @@ public class MIssueAccess {
 	//**********************************************************************
 	// 問題分野成績更新
 	//**********************************************************************
-	private string updateSql(string ColumunNm, int key1, int key2, int key3, int key4, int key5, int key6, int val){
+	private string updateSql(string columnNm, int key1, int key2, int key3, int key4, int key5, int key6, int val){
 		string result = string.Empty;
 
 		result = "Update M_Issue Set ";
-		result += ColumunNm;									// ターゲットカラム
+		result += columnNm;									// ターゲットカラム
 		result += " = ";
 		result += val;											// 値
 		// key1 to key6 must match all six key columns in this order: IssueClass, MoshiNo,

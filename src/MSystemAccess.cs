@@ -136,12 +136,12 @@ public class MSystemAccess
         return ret;
     }
 
-    private string updateSql(string ColumunNm, int key1, int val)
+    private string updateSql(string columnNm, int key1, int val)
     {
         string ret = string.Empty;
 
         ret = "Update " + TABLE_NM + " Set ";
-        ret += ColumunNm;
+        ret += columnNm;
         ret += " = ";
         ret += val;
         ret += " Where " + MSystemAccess.IDX + " = " + key1;

@@ -370,7 +370,7 @@ public class MainDispController : MonoBehaviour
     {
         SingletonMonoBehaviour<CommonUtil>.Instance.changeAppFPS(CommonUtil.APP_FPS.FPS_60);
         this.dispCategory(this._localData.lstMIssue[this._localData.currentIssueIdx].MoshiNo, this._localData.lstMIssue[this._localData.currentIssueIdx].IssueCategory);
-        this.dispIssueNuumDetail(this._localData.lstMIssue[this._localData.currentIssueIdx].MoshiNo
+        this.dispIssueNumDetail(this._localData.lstMIssue[this._localData.currentIssueIdx].MoshiNo
                                 , this._localData.lstMIssue[this._localData.currentIssueIdx].IssueCategory
                                 , this._localData.lstMIssue[this._localData.currentIssueIdx].IssueNo);
 
@@ -471,7 +471,7 @@ public class MainDispController : MonoBehaviour
                                         this._localData.lstMIssue[this._localData.currentIssueIdx].IssueImageSubNo);
 
         // The start position is stored so the B image can jump back after sliding.
-        Vector2 defultPos = this.imgBigIssueB.gameObject.transform.localPosition;
+        Vector2 defaultPos = this.imgBigIssueB.gameObject.transform.localPosition;
 
         // B slides 50 units over 0.25 s, then its sprite is copied to A and B snaps back, so the
         // new page rests under A with no gap.
@@ -482,7 +482,7 @@ public class MainDispController : MonoBehaviour
                 {
                     SingletonMonoBehaviour<AudioManager>.Instance.PlaySE("se_page");
                     this.imgBigIssueA.sprite = this.imgBigIssueB.sprite;
-                    this.imgBigIssueB.transform.localPosition = defultPos;
+                    this.imgBigIssueB.transform.localPosition = defaultPos;
 
                     // A 0.5 s pause after the page sound comes before the base text starts.
                     DOVirtual.DelayedCall(0.5f,
@@ -611,19 +611,19 @@ public class MainDispController : MonoBehaviour
 
     private void setIssueTextWidth(int issueType)
     {
-        RectTransform rectTans = this.txtIssue.GetComponent<RectTransform>();
+        RectTransform rectTrans = this.txtIssue.GetComponent<RectTransform>();
 
         // Type 1 uses the full 740 width at centre; type 2 narrows to 460 and moves left by 140 to
         // leave room for the image. Type 99 and any other value keep the current layout.
         switch (issueType)
         {
             case 1:
-                rectTans.sizeDelta = new Vector2(ISSUE_TEXT_WIDTH_NO_IMAGE, rectTans.sizeDelta.y);
+                rectTrans.sizeDelta = new Vector2(ISSUE_TEXT_WIDTH_NO_IMAGE, rectTrans.sizeDelta.y);
                 this.txtIssue.transform.localPosition = new Vector2(0f, 0f);
                 break;
 
             case 2:
-                rectTans.sizeDelta = new Vector2(ISSUE_TEXT_WIDTH_IMAGE, rectTans.sizeDelta.y);
+                rectTrans.sizeDelta = new Vector2(ISSUE_TEXT_WIDTH_IMAGE, rectTrans.sizeDelta.y);
                 this.txtIssue.transform.localPosition = new Vector2(-140f, 0f);
                 break;
 
@@ -977,7 +977,7 @@ public class MainDispController : MonoBehaviour
         }
     }
 
-    public void dispIssueNuumDetail(int moshiNo, int categoryNo, int issueNo)
+    public void dispIssueNumDetail(int moshiNo, int categoryNo, int issueNo)
     {
         string detailInfo = string.Empty;
         // The check here is <= 0 while dispCategory checks == 0, so a negative moshiNo shows the

@@ -164,13 +164,13 @@ public class SettingController : MonoBehaviour {
 		}
 
 		//フォントサイズ
-		setFontSIzeSettingButtonImage(mSysEntity.FontSize);
+		setFontSizeSettingButtonImage(mSysEntity.FontSize);
 	}
 
 	//------------------------------------------------------------
 	//【関数】フォントサイズ設定ボタン画像調整関数
 	//------------------------------------------------------------
-	private void setFontSIzeSettingButtonImage(int enableFontSize)
+	private void setFontSizeSettingButtonImage(int enableFontSize)
 	{
 		Color colorOn	= new Color(0.3f ,0.3f ,0.95f);
 		Color colorOff 	= new Color(51/255f ,51/255f ,51/255f);
@@ -232,10 +232,10 @@ public class SettingController : MonoBehaviour {
 		//引数にある強制実行フラグがtrueでなければ、ポップアップ変更有無チェックを挟む
 		if(! forcibly){
 			//未適用の設定があることのチェック
-			bool chengedFlg = checkSettingChenged();
+			bool changedFlg = checkSettingChanged();
 
 			//ポップアップを表示するスイッチを用いて表示するかを判定する
-			if(chengedFlg){
+			if(changedFlg){
 				// Returns without hiding the panel; the popup decides what happens next, and
 				// close(true) skips this check.
 				_popupController.dispPopUp(PopUpController.POPUP_TYPE.SETTING_NOT_APPLIED, 0);
@@ -320,13 +320,13 @@ public class SettingController : MonoBehaviour {
 			SingletonMonoBehaviour<AudioManager>.Instance.PlaySE("se_toggle", 0);
 
 			//ライト→ダークの場合は警告ポップアップを挟む
-			bool wakeUpPoup 		= (_mSystemEntityAfter.ScreenMode 	== 0)
+			bool wakeUpPopUp 		= (_mSystemEntityAfter.ScreenMode 	== 0)
 										? true
 										: false;	
 
 			// Light to dark does not flip ScreenMode here; it only opens the confirmation popup,
 			// and the flip is left to whatever handles that popup. Dark to light flips at once.
-			if(wakeUpPoup){
+			if(wakeUpPopUp){
 
 				_popupController.dispPopUp(PopUpController.POPUP_TYPE.CHANGE_TO_DARK_MODE, 0);
 			}
@@ -345,7 +345,7 @@ public class SettingController : MonoBehaviour {
 		//効果音
 		SingletonMonoBehaviour<AudioManager>.Instance.PlaySE("se_toggle", 0);
 
-		// BGM is compared in checkSettingChenged and passed to the store in settingCommit, but
+		// BGM is compared in checkSettingChanged and passed to the store in settingCommit, but
 		// setButtonImage shows no BGM state, so this toggle has no visible effect on this screen.
 		_mSystemEntityAfter.BGM =  (_mSystemEntityAfter.BGM == 0) ? 1 : 0;
 		setButtonImage(_mSystemEntityAfter);
@@ -359,7 +359,7 @@ public class SettingController : MonoBehaviour {
 		//効果音
 		SingletonMonoBehaviour<AudioManager>.Instance.PlaySE("se_toggle", 0);
 
-		// SE_OnOff is counted as a change by checkSettingChenged, and settingCommit saves it.
+		// SE_OnOff is counted as a change by checkSettingChanged, and settingCommit saves it.
 		_mSystemEntityAfter.SE_OnOff =  (_mSystemEntityAfter.SE_OnOff == 0) ? 1 : 0;
 		setButtonImage(_mSystemEntityAfter);
 	}
@@ -470,7 +470,7 @@ public class SettingController : MonoBehaviour {
 	//------------------------------------------------------------
 	//【関数】現在の設定と、変更する予定の設定（After設定）に差分があるかのチェック処理
 	//------------------------------------------------------------
-	private bool checkSettingChenged()
+	private bool checkSettingChanged()
 	{
 		//システムマスタ
 		List<MSystemEntity> resultMSystemEntityList;
