@@ -23,7 +23,7 @@ public class AdMobMovieAdManager : SingletonMonoBehaviour<AdMobMovieAdManager> {
 	
 	public bool isTestMode;
 	
-	private bool IsReworded = false;
+	private bool IsRewarded = false;
 	private bool IsClosed = false;
 
 	public enum MOVIE_AD_TYPE {
@@ -55,8 +55,8 @@ public class AdMobMovieAdManager : SingletonMonoBehaviour<AdMobMovieAdManager> {
 		// close, so a close with no reward is a video left early and takes the failure path.
 		// Checking here runs the scene callbacks from Unity's frame loop rather than inside the ad
 		// handlers. The flags are cleared first so completion runs once.
-		if (this.IsReworded && this.IsClosed) {
-			this.IsReworded = false;
+		if (this.IsRewarded && this.IsClosed) {
+			this.IsRewarded = false;
 			this.IsClosed = false;
 			Debug.Log("YES!!!");	
 			playAdMovieComp();
@@ -72,18 +72,17 @@ public class AdMobMovieAdManager : SingletonMonoBehaviour<AdMobMovieAdManager> {
 	/// </summary>
 	private void RequestRewardBasedVideo()
 	{		
-		string adUnitId = "unexpected_platform";
+		string appId = "unexpected_platform";
 		
-		// This holds the app id from AdMobManager and is used to initialize the SDK, not as a unit
-		// id.
-		adUnitId = SingletonMonoBehaviour<AdMobManager>.Instance.Android_AppId;
+		// The app id comes from AdMobManager and initializes the SDK.
+		appId = SingletonMonoBehaviour<AdMobManager>.Instance.Android_AppId;
 		
 		if(isTestMode){
-			adUnitId = TEST_ANDROID_APP_ID;
+			appId = TEST_ANDROID_APP_ID;
 		}
 		
 		// 広告アプリID登録
-		MobileAds.Initialize(adUnitId);
+		MobileAds.Initialize(appId);
 		
 		// ユニットIDをリクエストしている細かいインスタンスのようで、初回のインスタンス取得しておないと処理できない模様
 		this.rewardBasedVideo = RewardBasedVideoAd.Instance;
@@ -159,7 +158,7 @@ public class AdMobMovieAdManager : SingletonMonoBehaviour<AdMobMovieAdManager> {
 
     public void HandleRewardBasedVideoRewarded(object sender, Reward args)
     {
-		IsReworded = true;
+		IsRewarded = true;
     }
 
     public void HandleRewardBasedVideoLeftApplication(object sender, EventArgs args)

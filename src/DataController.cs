@@ -74,8 +74,8 @@ public class DataController : MonoBehaviour
         var issueCount = 10;
         // Unfilled slots hold 0, which Range(0,16)+1 never yields, so 0 cannot clash with a drawn
         // number.
-        int[] issueArray = new int[issueCount];
-        for (int i = 0; i < issueArray.Length; i++)
+        int[] categoryNoAry = new int[issueCount];
+        for (int i = 0; i < categoryNoAry.Length; i++)
         {
             bool checkFlg = false;
             int tempNo = 0;
@@ -85,19 +85,19 @@ public class DataController : MonoBehaviour
                 // Draws from 1 to 16 inclusive, since the upper bound of Range is exclusive; ten
                 // distinct numbers out of sixteen means the loop always ends.
                 tempNo = UnityEngine.Random.Range(0, 16) + 1;
-                for (int j = 0; j < issueArray.Length; j++)
+                for (int j = 0; j < categoryNoAry.Length; j++)
                 {
-                    if ( tempNo == issueArray[j] )
+                    if ( tempNo == categoryNoAry[j] )
                     {
                         checkFlg = false;
                         break;
                     }
                 }
             }
-            issueArray[i] = tempNo;
+            categoryNoAry[i] = tempNo;
         }
 
-        this._localData.lstMIssue = this._mIssueAccs.selectDataByRandom(issueArray);
+        this._localData.lstMIssue = this._mIssueAccs.selectDataByRandom(categoryNoAry);
     }
 
     /// <summary>
@@ -537,18 +537,18 @@ public class DataController : MonoBehaviour
         // Later checks override earlier ones, so the highest reached threshold wins: over 90 dark
         // mode, over 60 big questions, over 30 review, else an interstitial ad.
         GlobalData.RETURN_TITLE_EVENT result = GlobalData.RETURN_TITLE_EVENT.INTERSTITIAL_AD;
-        int catIssueCorrectCount = this._mIssueAccs.getCategoryIssueAnsweredCount();
-        if (this._localData.mSystemEntity.ReviewFlg == 0 && catIssueCorrectCount > 30)
+        int catIssueAnsweredCount = this._mIssueAccs.getCategoryIssueAnsweredCount();
+        if (this._localData.mSystemEntity.ReviewFlg == 0 && catIssueAnsweredCount > 30)
         {
             result = GlobalData.RETURN_TITLE_EVENT.PLEASE_REVIEW;
         }
         
-        if (!this.checkContentOpen(MContentAccess.CONTENT_TYPE.CATEGORY_BIG_ISSUE) && catIssueCorrectCount > 60)
+        if (!this.checkContentOpen(MContentAccess.CONTENT_TYPE.CATEGORY_BIG_ISSUE) && catIssueAnsweredCount > 60)
         {
             result = GlobalData.RETURN_TITLE_EVENT.ANNOUNCE_OPEN_BIG_ISSUE;
         }
 
-        if (!this.checkContentOpen(MContentAccess.CONTENT_TYPE.DARK_MODE_SETTING) && catIssueCorrectCount > 90)
+        if (!this.checkContentOpen(MContentAccess.CONTENT_TYPE.DARK_MODE_SETTING) && catIssueAnsweredCount > 90)
         {
             result = GlobalData.RETURN_TITLE_EVENT.ANNOUNCE_OPEN_DARK_MODE;
         }

@@ -89,31 +89,31 @@ public class ResultController : MonoBehaviour {
 			txtMoshiResultBig05[i].gameObject.SetActive(false);
 		}
 
-		int index01 = 0;
-		int index02 = 0;
+		int normalIdx = 0;
+		int bigIssueIdx = 0;
 
-		// index01 counts regular questions and picks the next txtMoshiResult slot, so that array
+		// normalIdx counts regular questions and picks the next txtMoshiResult slot, so that array
 		// needs at least as many entries as there are non-99 questions in lstMIssue.
 		for (var i = 0; i < _localData.lstMIssue.Count; i++) {
 			// カテゴリIssue
 			if (_localData.lstMIssue[i].IssueCategory != 99) {
-				txtMoshiResult[index01].gameObject.SetActive(true);
+				txtMoshiResult[normalIdx].gameObject.SetActive(true);
 				// Pads one-digit numbers with a zero, so 7 shows as "【07】" and 12 as "【12】".
-				txtMoshiResult[index01].text = "【" + (_localData.lstMIssue[i].IssueNo.ToString().Length <= 1 ? "0" + _localData.lstMIssue[i].IssueNo.ToString() : _localData.lstMIssue[i].IssueNo.ToString()) + "】";
+				txtMoshiResult[normalIdx].text = "【" + (_localData.lstMIssue[i].IssueNo.ToString().Length <= 1 ? "0" + _localData.lstMIssue[i].IssueNo.ToString() : _localData.lstMIssue[i].IssueNo.ToString()) + "】";
 
-				index01++;
+				normalIdx++;
 			}
 			// 応用Issue
 			else {
 				bool areaIsFull = false;
-				int index03 = 0;
-				var chData = _localData.lstMIssueSub[index02];
+				int subIdx = 0;
+				var lstIssueSub = _localData.lstMIssueSub[bigIssueIdx];
 
 				TextMeshProUGUI[] txtMoshiResultBig = null;
 
 				// Only five applied blocks exist. A sixth applied question gets null here and is
-				// skipped, but index02 still advances.
-				switch(index02) {
+				// skipped, but bigIssueIdx still advances.
+				switch(bigIssueIdx) {
 					case 0:
 						txtMoshiResultBig = txtMoshiResultBig01;
 						break;
@@ -142,13 +142,13 @@ public class ResultController : MonoBehaviour {
 					// Each sub-question gets one label, once, until the labels run out; an empty
 					// list writes none.
 					while (!areaIsFull) {
-						for (var j = 0; j < chData.Count; j++) {
-							txtMoshiResultBig[index03+1].gameObject.SetActive(true);
-							txtMoshiResultBig[index03+1].text = "　0" + chData[j].IssueSubNo.ToString() + ".";
+						for (var j = 0; j < lstIssueSub.Count; j++) {
+							txtMoshiResultBig[subIdx+1].gameObject.SetActive(true);
+							txtMoshiResultBig[subIdx+1].text = "　0" + lstIssueSub[j].IssueSubNo.ToString() + ".";
 
-							index03++;
+							subIdx++;
 
-							if (index03 + 1 >= txtMoshiResultBig.Length) {
+							if (subIdx + 1 >= txtMoshiResultBig.Length) {
 								break;
 							}
 						}
@@ -156,7 +156,7 @@ public class ResultController : MonoBehaviour {
 					}
 				}
 
-				index02++;
+				bigIssueIdx++;
 			}
 		}
 	}
@@ -179,8 +179,8 @@ public class ResultController : MonoBehaviour {
 	/// 結果表示：模試
 	/// </summary>
 	public void dispMoshiIssueResult() {
-		int index01 = 0;
-		int index02 = 0;
+		int normalIdx = 0;
+		int bigIssueIdx = 0;
 		string dispText = string.Empty;
 
 		// The marks are appended with += to the labels set up in initResultMoshiContent. Calling
@@ -203,19 +203,19 @@ public class ResultController : MonoBehaviour {
 						break;
 				}
 
-				txtMoshiResult[index01].text += dispText;
+				txtMoshiResult[normalIdx].text += dispText;
 
-				index01++;
+				normalIdx++;
 			}
 			// 応用Issue
 			else {
 				bool areaIsFull = false;
-				int index03 = 0;
-				var chData = _localData.lstMIssueSub[index02];
+				int subIdx = 0;
+				var lstIssueSub = _localData.lstMIssueSub[bigIssueIdx];
 
 				TextMeshProUGUI[] txtMoshiResultBig = null;
 
-				switch(index02) {
+				switch(bigIssueIdx) {
 					case 0:
 						txtMoshiResultBig = txtMoshiResultBig01;
 						break;
@@ -237,8 +237,8 @@ public class ResultController : MonoBehaviour {
 
 				if (txtMoshiResultBig != null) {
 					while (!areaIsFull) {
-						for (var j = 0; j < chData.Count; j++) {
-							switch (chData[j].CurrentResult) {
+						for (var j = 0; j < lstIssueSub.Count; j++) {
+							switch (lstIssueSub[j].CurrentResult) {
 								case 0:
 									dispText = "―";
 									break;
@@ -252,11 +252,11 @@ public class ResultController : MonoBehaviour {
 									break;
 							}
 
-							txtMoshiResultBig[index03+1].text += dispText;
+							txtMoshiResultBig[subIdx+1].text += dispText;
 
-							index03++;
+							subIdx++;
 
-							if (index03 + 1 >= txtMoshiResultBig.Length) {
+							if (subIdx + 1 >= txtMoshiResultBig.Length) {
 								break;
 							}
 						}
@@ -264,7 +264,7 @@ public class ResultController : MonoBehaviour {
 					}
 				}
 
-				index02++;
+				bigIssueIdx++;
 			}
 		}
 	}

@@ -504,20 +504,20 @@ public class TitleSceneManager : MonoBehaviour
     /// </summary>
     public void initMSystemData(bool isInitUpdate = false)
     {
-        List<MSystemEntity> mSystemProd = _mSystemAccs.selectData(MSystemAccess.SELECT_PATERN.M_SYSTEM_SELECT_BY_KEY, 0);
-        List<MSystemEntity> mSystemTest = _mSystemAccs.selectData(MSystemAccess.SELECT_PATERN.M_SYSTEM_SELECT_BY_KEY, 1);
-        if (mSystemTest.Count > 0)
+        List<MSystemEntity> mSystemSource = _mSystemAccs.selectData(MSystemAccess.SELECT_PATERN.M_SYSTEM_SELECT_BY_KEY, 0);
+        List<MSystemEntity> mSystemWorking = _mSystemAccs.selectData(MSystemAccess.SELECT_PATERN.M_SYSTEM_SELECT_BY_KEY, 1);
+        if (mSystemWorking.Count > 0)
         {
             if (isInitUpdate)
             {
-                _mSystemAccs.updateDataAll(1, mSystemProd[0]);
+                _mSystemAccs.updateDataAll(1, mSystemSource[0]);
             }
         }
         else
         {
             // Changes Idx on the key 0 entity object itself, so it is inserted as key 1.
-            mSystemProd[0].Idx = 1;
-            _mSystemAccs.insertData(mSystemProd[0]);
+            mSystemSource[0].Idx = 1;
+            _mSystemAccs.insertData(mSystemSource[0]);
         }
     }
 
