@@ -25,7 +25,6 @@ namespace DG.Tweening
 		internal bool completed;
 		internal Ease ease = Ease.OutQuad;
 		internal TweenCallback onComplete;
-		internal Sequence owner;
 
 		static Tween()
 		{
