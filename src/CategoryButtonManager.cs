@@ -220,9 +220,9 @@ public class CategoryButtonManager : MonoBehaviour {
 
 		// If no ObjTitleManager object exists, Find returns null and GetComponent throws before
 		// the null check runs. The check only covers an object that lacks the component.
-		TitleSceneManager _tsm = GameObject.Find ("ObjTitleManager").GetComponent<TitleSceneManager> ();
-		if (_tsm != null) {
-			_tsm.startCategoryIssue (this.categoryNo);
+		TitleSceneManager titleSceneMngr = GameObject.Find ("ObjTitleManager").GetComponent<TitleSceneManager> ();
+		if (titleSceneMngr != null) {
+			titleSceneMngr.startCategoryIssue (this.categoryNo);
 		}
 	}
 

@@ -93,22 +93,22 @@ public class CrispInterstitialController : MonoBehaviour {
 		SingletonMonoBehaviour<AudioManager>.Instance.PlaySE("se_main");
 
 		// NONE is the fallback when no app was picked. toStore then receives NONE.
-		CommonUtil.CRISP_APP _crispApp = CommonUtil.CRISP_APP.NONE;
+		CommonUtil.CRISP_APP crispApp = CommonUtil.CRISP_APP.NONE;
 
 		switch(this._interstitialCrispApp) {
 			case INTERSTITIAL_CRISP_APP.BONUS_PEKA:
-				_crispApp = CommonUtil.CRISP_APP.BONUS_PEKA;
+				crispApp = CommonUtil.CRISP_APP.BONUS_PEKA;
 				break;
 			case INTERSTITIAL_CRISP_APP.PLUS_GOD:
-				_crispApp = CommonUtil.CRISP_APP.PLUS_GOD;
+				crispApp = CommonUtil.CRISP_APP.PLUS_GOD;
 				break;
 			case INTERSTITIAL_CRISP_APP.ICHI_GAME_COMBO:
-				_crispApp = CommonUtil.CRISP_APP.ICHI_GAME_COMBO;
+				crispApp = CommonUtil.CRISP_APP.ICHI_GAME_COMBO;
 				break;
 			default:
 				break;
 		}
 
-		SingletonMonoBehaviour<CommonUtil>.Instance.toStore(_crispApp);
+		SingletonMonoBehaviour<CommonUtil>.Instance.toStore(crispApp);
 	}
 }

@@ -306,10 +306,10 @@ public class TitleSceneManager : MonoBehaviour
         txtMoshiResult2.text = "２回前：--";
         txtMoshiResult3.text = "３回前：--";
 
-        DMoshiResultAccess _dMoshiResultAccs = new DMoshiResultAccess();
+        DMoshiResultAccess dMoshiResultAccs = new DMoshiResultAccess();
         // The last element is taken as the most recent attempt ("１回前"), so this list must come
         // back oldest first.
-        List<DMoshiResultEntity> dMoshiResults = _dMoshiResultAccs.selectData(DMoshiResultAccess.SELECT_PATERN.D_MOSHI_RESULT_SELECT_ALL, 0);
+        List<DMoshiResultEntity> dMoshiResults = dMoshiResultAccs.selectData(DMoshiResultAccess.SELECT_PATERN.D_MOSHI_RESULT_SELECT_ALL, 0);
 
         // With no results, all three labels stay "--".
         if(dMoshiResults.Count <= 0)
@@ -386,12 +386,12 @@ public class TitleSceneManager : MonoBehaviour
         // 特別編の確認
         if (categoryNo == 99)
         {
-            MContentAccess _mContentAccs = new MContentAccess();
-            List<MContentEntity> mContents = _mContentAccs.selectData(MContentAccess.SELECT_PATERN.M_CONTENT_SELECT_BY_KEY, MContentAccess.CONTENT_TYPE.CATEGORY_BIG_ISSUE);
+            MContentAccess mContentAccs = new MContentAccess();
+            List<MContentEntity> mContents = mContentAccs.selectData(MContentAccess.SELECT_PATERN.M_CONTENT_SELECT_BY_KEY, MContentAccess.CONTENT_TYPE.CATEGORY_BIG_ISSUE);
             if (mContents.Count > 0 && mContents[0].IsOpen == 0)
             {
-                MIssueAccess _mIssueAccs = new MIssueAccess();
-                int remainAnsweredCount = 60 - _mIssueAccs.getCategoryIssueAnsweredCount();
+                MIssueAccess mIssueAccs = new MIssueAccess();
+                int remainAnsweredCount = 60 - mIssueAccs.getCategoryIssueAnsweredCount();
                 _popUpCtrl.dispPopUp(PopUpController.POPUP_TYPE.LOCK_CATEGORY_BIG_ISSUE, remainAnsweredCount);
                 return;
             }
@@ -463,8 +463,8 @@ public class TitleSceneManager : MonoBehaviour
         int moshiNo = 0;        
 
         // 解く対象の模試を判別
-        DMoshiResultAccess _dMoshiResultAccs = new DMoshiResultAccess();
-        moshiNo = _dMoshiResultAccs.getTargetMoshiNo();
+        DMoshiResultAccess dMoshiResultAccs = new DMoshiResultAccess();
+        moshiNo = dMoshiResultAccs.getTargetMoshiNo();
 
         return moshiNo;
     }
@@ -573,10 +573,10 @@ public class TitleSceneManager : MonoBehaviour
                 break;
             case 3:
                 // Case 3 opens big issue, dark mode and mock exam together.
-                MContentAccess _mContentAccs = new MContentAccess();
-                _mContentAccs.updateData("IsOpen", MContentAccess.CONTENT_TYPE.CATEGORY_BIG_ISSUE, 1);
-                _mContentAccs.updateData("IsOpen", MContentAccess.CONTENT_TYPE.DARK_MODE_SETTING, 1);
-                _mContentAccs.updateData("IsOpen", MContentAccess.CONTENT_TYPE.MOSHI_STUDY, 1);
+                MContentAccess mContentAccs = new MContentAccess();
+                mContentAccs.updateData("IsOpen", MContentAccess.CONTENT_TYPE.CATEGORY_BIG_ISSUE, 1);
+                mContentAccs.updateData("IsOpen", MContentAccess.CONTENT_TYPE.DARK_MODE_SETTING, 1);
+                mContentAccs.updateData("IsOpen", MContentAccess.CONTENT_TYPE.MOSHI_STUDY, 1);
                 break;
             case 4:
                 SingletonMonoBehaviour<GlobalData>.Instance.mondaiType = GlobalData.MONDAI_TYPE.CATEGORY_IMAGE;
